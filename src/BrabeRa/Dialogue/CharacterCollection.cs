@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace BrabeRa.Dialogue
+{
+    [CreateAssetMenu]
+    public class CharacterCollection : SOCollection.SOCollector<CharacterID>
+    {
+
+    }
+}

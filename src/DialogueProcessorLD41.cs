@@ -1,0 +1,34 @@
+using BrabeRa.Dialogue;
+
+/// <summary>
+/// Entry points that dialogue scripts call to open, close or pause the map and to change the
+/// background.
+/// </summary>
+public class DialogueProcessorLD41 : DialogueProcessorBasic {
+
+    public MapController map;
+    public GameController game;
+    public BackgroundController bkg;
+
+	public void AdjustScore(int amout)
+	{
+		// Only logs the amount.
+		UnityEngine.Debug.Log (amout);
+	}
+
+    public void OpenMap() {
+        map.OpenMap();
+    }
+
+    public void CloseMap() {
+        map.CloseMap();
+    }
+
+    public void PauseMap( bool pause ) {
+        game.Pause( pause );
+    }
+
+    public void Background( string name ) {
+        bkg.ChangeBackground( name );
+    }
+}
