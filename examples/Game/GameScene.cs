@@ -248,7 +248,11 @@ namespace Examples.Game
 				CharacterID character = ScriptableObject.CreateInstance<CharacterID>();
 				character.name = id;
 				character.displayName = displayName;
-				character.portraits.Add(image.sprite = new Sprite { name = id });
+				foreach (CharacterID.Emotes emotion in System.Enum.GetValues(typeof(CharacterID.Emotes)))
+				{
+					character.portraits.Add(new Sprite { name = id + "-" + emotion });
+				}
+				image.sprite = character.portraits[0];
 				character.animator = portrait.AddComponent<Animator>();
 				characters.collection.Add(character);
 				DialogueDisplay.CharacterEvent events = new DialogueDisplay.CharacterEvent
