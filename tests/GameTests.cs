@@ -379,5 +379,74 @@ namespace Tests
 			Assert.Contains(unit.currentMapNode, Game.allyBase.neutralTiles);
 			Assert.Equal((unit.currentMapNode.transform, Vector3.zero), (unit.transform.parent, unit.transform.localPosition));
 		}
+
+		[Fact]
+		public void RunCombatFightsUntilASideIsDownAndLeavesTheUnitsAsTheyWere()
+		{
+			AllyMapEntity gunner = Gunner();
+			Game.SpawnEnemy();
+			Host.Frame();
+			EnemyMapEntity swarm = Find("Swarm(Clone)").GetComponent<EnemyMapEntity>();
+			CombatOutcome outcome = Game.RunCombat(gunner, swarm);
+			Assert.True(outcome.allyHealth <= 0 ^ outcome.enemyHealth <= 0);
+			Assert.True(outcome.allyHealth < 40 && outcome.enemyHealth < 30);
+			Assert.Equal((40, 30), (gunner.health, swarm.health));
+			gunner.health = swarm.health = 1;
+			outcome = Game.RunCombat(gunner, swarm);
+			Assert.True(outcome.allyHealth <= 0 && outcome.enemyHealth <= 0);
+		}
+
+		[Fact]
+		public void ASwarmWithNoTileToTakeAttacksOnlyWhereNoAdvanceIsLeft()
+		{
+			Game.SpawnEnemy();
+			Host.Frame();
+			EnemyMapEntity swarm = Find("Swarm(Clone)").GetComponent<EnemyMapEntity>();
+			swarm.currentMapNode = Game.allyBase;
+			swarm.percentAdvance = 100;
+			Assert.Null(swarm.ChooseNextNode());
+			Assert.True(swarm.attackingBase);
+			Assert.Equal(new[] { swarm }, Game.baseAttackers);
+			Game.allyBase.neutralTiles.Clear();
+			swarm.percentAdvance = 0;
+			Assert.Null(swarm.ChooseNextNode());
+			Assert.Single(Game.baseAttackers);
+		}
+
+		[Fact]
+		public void TheCitadelIsClampedAtZeroAndEachFatalHitEndsTheGameAgain()
+		{
+			int lost = 0;
+			Game.CitadelLost.AddListener(() => lost++);
+			Game.CitadelHealth = 600;
+			Assert.Equal("600 / 500", Text("CitadelHealthText"));
+			Game.DamageCitadel(700);
+			Game.DamageCitadel(5);
+			Assert.Equal((0, "0 / 500", 2), (Game.CitadelHealth, Text("CitadelHealthText"), lost));
+			Game.DamageSpaceport(530);
+			Assert.Equal(("-30 / 500", 0f), (Text("SpaceportHealthText"), Game.spaceportHealthBar.value));
+			Assert.True(Game.spaceportDefeated.Value);
+		}
+
+		[Fact]
+		public void BaseAttackersSwitchTheMusicAndTheDangerImageOnlyAtTheEnds()
+		{
+			Game.SpawnEnemy();
+			Game.SpawnEnemy();
+			Host.Frame();
+			EnemyMapEntity[] swarms = Game.enemies.ToArray();
+			Game.AddBaseAttacker(swarms[0]);
+			Game.AddBaseAttacker(swarms[0]);
+			Game.AddBaseAttacker(swarms[1]);
+			Assert.Equal(swarms, Game.baseAttackers);
+			Game.RemoveBaseAttacker(swarms[0]);
+			Host.Run(3.1f);
+			Assert.Equal(0.75f, Game.audioController.musicHigh.volume);
+			Assert.NotNull(Find("BaseDangerImage"));
+			Game.RemoveBaseAttacker(swarms[1]);
+			Host.Run(3.1f);
+			Assert.Equal(0f, Game.audioController.musicHigh.volume);
+			Assert.Null(Find("BaseDangerImage"));
+		}
 	}
 }
