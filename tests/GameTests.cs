@@ -133,6 +133,12 @@ namespace Tests
 			Assert.Contains("Warning: bogus expression method not defined!", log);
 			Assert.DoesNotContain("\ntwo\n", log);
 			Assert.False(Processor.flagCollection.GetFlag("briefed"));
+			Interpreter.Run(Processor, "exit[commander]goto[intro]random[]");
+			string[] intro = Processor.dialogueQueue.Select(l => l.text).ToArray();
+			Assert.Equal(5, intro.Length);
+			Assert.NotEqual("The swarms are stirring at the old spaceport.", intro[0]);
+			Host.PressButton("Jump");
+			Assert.False(Find("CommanderPortrait").GetComponent<Image>().enabled);
 		}
 
 		[Fact]
