@@ -188,8 +188,6 @@ namespace UnityEngine
 		[SerializeField] Quaternion localRotation = Quaternion.identity;
 
 		public Transform parent { get => parentTransform; set => SetParent(value); }
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
 		{

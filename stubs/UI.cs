@@ -20,7 +20,6 @@ namespace UnityEngine.Events
 		[NonSerialized] List<UnityAction> calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 
 		/// <summary>The host's wiring of the inspector (UnityEventTools.AddPersistentListener in the editor).</summary>
 		public void AddPersistentListener(UnityAction call) { persistentCalls.Add(call); }
