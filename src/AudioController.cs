@@ -40,9 +40,8 @@ public class AudioController : MonoBehaviour {
     }
 
     public IEnumerator FadeMusicUp( AudioSource audioSource ) {
-        // Fades from 0 to 0.75 over transitionTime. The check is against 1, so calling this on a
-        // layer already at 0.75 restarts the fade from 0.
-        if( audioSource.volume < 1 ) {
+        // Fades from 0 to 0.75 over transitionTime. A layer already at 0.75 is left as it is.
+        if( audioSource.volume < 0.75f ) {
             float t = 0;
             while( t < transitionTime ) {
                 audioSource.volume = Mathf.Lerp( 0, 0.75f, t / transitionTime );
@@ -54,13 +53,11 @@ public class AudioController : MonoBehaviour {
     }
 
     public IEnumerator FadeMusicDown( AudioSource audioSource ) {
-        // The lerp factor 1 - t/transitionTime stays below zero until t drops under
-        // transitionTime, so volume holds at 1 before falling. With transitionTime 1, that is 2s
-        // at 1 and then a 1s fade to 0.
+        // Fades from 0.75 to 0 over transitionTime.
         if( audioSource.volume > 0 ) {
-            float t = transitionTime * 3f;
+            float t = transitionTime;
             while( t > 0f ) {
-                audioSource.volume = Mathf.Lerp( 1, 0, 1 - t / transitionTime );
+                audioSource.volume = Mathf.Lerp( 0.75f, 0, 1 - t / transitionTime );
                 t -= Time.deltaTime;
                 yield return null;
             }

@@ -50,12 +50,14 @@ public class EnemyUnit : MonoBehaviour {
     public void FindAndMoveToNextNode() {
         if( exitedInitialNode ) {
             // Takes the reached node as current before choosing again, so the next choice starts
-            // from there. If no node is found, moving stays true.
+            // from there. If no node is found, the unit stops.
             currentMapNode = targetMapNode;
             if( ChooseNextNode() != null ) {  // select valid next node
                 moving = true;
                 StopAllCoroutines();
                 StartCoroutine( MoveToNextDestination() );
+            } else {
+                moving = false;
             }
         }
     }

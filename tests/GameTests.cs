@@ -139,6 +139,8 @@ namespace Tests
 			Assert.NotEqual("The swarms are stirring at the old spaceport.", intro[0]);
 			Host.PressButton("Jump");
 			Assert.False(Find("CommanderPortrait").GetComponent<Image>().enabled);
+			Interpreter.Run(Processor, "goto[nowhere]");
+			Assert.Empty(Processor.dialogueQueue);
 		}
 
 		[Fact]
@@ -317,10 +319,14 @@ namespace Tests
 			Host.Run(1.1f);
 			Assert.Equal((0.75f, 0f), (audio.musicMed.volume, audio.musicHigh.volume));
 			audio.SetMusicHigh();
-			Host.Run(1.1f);
+			Host.Run(0.5f);
+			Assert.Equal(0.75f, audio.musicMed.volume);
+			Host.Run(0.6f);
 			Assert.Equal((0.75f, 0.75f), (audio.musicMed.volume, audio.musicHigh.volume));
 			audio.SetMusicLow();
-			Host.Run(3.1f);
+			Host.Run(0.5f);
+			Assert.InRange(audio.musicHigh.volume, 0.3f, 0.45f);
+			Host.Run(0.6f);
 			Assert.Equal((1f, 0f, 0f), (audio.musicLow.volume, audio.musicMed.volume, audio.musicHigh.volume));
 		}
 
@@ -384,6 +390,12 @@ namespace Tests
 			unit.Move();
 			Assert.Contains(unit.currentMapNode, Game.allyBase.neutralTiles);
 			Assert.Equal((unit.currentMapNode.transform, Vector3.zero), (unit.transform.parent, unit.transform.localPosition));
+			GameScene.Load();
+			unit = Find("EnemyUnit").GetComponent<EnemyUnit>();
+			unit.percentAdvance = 0;
+			unit.targetMapNode.neutralTiles.Clear();
+			Assert.DoesNotContain("Exception", Logged(() => Host.Run(50)));
+			Assert.False(unit.moving);
 		}
 
 		[Fact]
