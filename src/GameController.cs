@@ -306,13 +306,12 @@ public class GameController : MonoBehaviour
     public int CitadelHealth {
         get { return citadelHealth; }
         set {
-            // StopCoroutine called with a fresh enumerator does not stop the pulse started
-            // earlier, so rapid hits run several DamageColor coroutines at once, each writing the
-            // panel colour every frame.
-            StopCoroutine(DamageColor());
-            // Only a drop in health pulses the panel; healing or setting the same value leaves it
+            // A drop in health restarts the pulse; healing or setting the same value leaves it
             // alone.
-            if (value < citadelHealth) StartCoroutine(DamageColor());
+            if (value < citadelHealth) {
+                if (citadelDamageRef != null) StopCoroutine(citadelDamageRef);
+                citadelDamageRef = StartCoroutine(DamageColor());
+            }
             citadelHealth = value;
             // Health is clamped at 0 and GameOver runs on every set that lands at or below 0, so
             // repeated damage after defeat invokes CitadelLost again each time.
@@ -330,10 +329,11 @@ public class GameController : MonoBehaviour
     public int SpaceportHealth {
         get { return spaceportHealth; }
         set {
-            // As with the Citadel, this StopCoroutine is given a new enumerator and does not halt
-            // an earlier pulse.
-            StopCoroutine(DamageSpaceportColor());
-            if (value < spaceportHealth) StartCoroutine(DamageSpaceportColor());
+            // As with the Citadel, a drop restarts the pulse.
+            if (value < spaceportHealth) {
+                if (spaceportDamageRef != null) StopCoroutine(spaceportDamageRef);
+                spaceportDamageRef = StartCoroutine(DamageSpaceportColor());
+            }
             spaceportHealth = value;
             // Unlike the Citadel, the Spaceport's health is not clamped and may go negative, for
             // example 20 - 50 shows "-30 / 500"; the flag is set again on each further hit.
@@ -371,6 +371,9 @@ public class GameController : MonoBehaviour
     [Tooltip("Installation cooldown time in seconds for an incendiary unit")]
     public float spawnTimeIncendiary = 20f;
     private Coroutine warningCoroutineRef;
+    private Coroutine errorCoroutineRef;
+    private Coroutine citadelDamageRef;
+    private Coroutine spaceportDamageRef;
     /// <summary>
     /// Unity event fired when the Citadel is destroyed
     /// </summary>
@@ -671,10 +674,9 @@ public class GameController : MonoBehaviour
     public void ErrorMessage(string message)
     {
         errorMessage.text = message;
-        // This StopCoroutine gets a new enumerator and does not stop the running fade, so a second
-        // error shown during a fade can be overwritten by the older coroutine's alpha changes.
-        StopCoroutine(ErrorCoroutine());
-        StartCoroutine(ErrorCoroutine());
+        // A new error stops the running fade, so the fresh message restarts at full alpha.
+        if (errorCoroutineRef != null) StopCoroutine(errorCoroutineRef);
+        errorCoroutineRef = StartCoroutine(ErrorCoroutine());
     }
     /// <summary>
     /// Coroutine for fading the information box containing an error message in, displaying the message, then out again.

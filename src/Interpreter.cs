@@ -97,13 +97,13 @@ public class Interpreter
 				if(j < expressionStrings[i].parameters.Length)
 				{
 					// Text is converted to each parameter's type. Missing arguments take the
-					// declared default, so [goto|intro] passes line -1. Extra arguments are
-					// ignored.
+					// declared default, so [goto|intro] passes line -1, or the type's default where
+					// none is declared. Extra arguments are ignored.
 					args[j] = System.ComponentModel.TypeDescriptor.GetConverter(parameterInfo[j].ParameterType).ConvertFromString(expressionStrings[i].parameters[j]);
 				}
 				else
 				{
-					args[j] = parameterInfo[j].DefaultValue; 
+					args[j] = parameterInfo[j].HasDefaultValue ? parameterInfo[j].DefaultValue : (parameterInfo[j].ParameterType.IsValueType ? Activator.CreateInstance(parameterInfo[j].ParameterType) : null);
 				}
 			}
 			method.Invoke(context, args);

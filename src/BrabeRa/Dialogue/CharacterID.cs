@@ -18,8 +18,7 @@ namespace BrabeRa.Dialogue
 
         public CharacterID GetCharacterID()
         {
-            // Returns a new blank CharacterID, not this asset.
-            return CreateInstance<CharacterID>();
+            return this;
         }
 
         public GameObject SpawnCharacter(Transform spawnTransform)

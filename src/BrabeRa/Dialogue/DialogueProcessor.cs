@@ -128,7 +128,7 @@ public abstract class DialogueProcessorBase : MonoBehaviour
 
 	/// <summary>
 	/// Drops every pending line. A line of -1 queues the whole set; any other value queues only
-	/// that one line.
+	/// that one line. A missing set queues nothing, so the dialogue ends.
 	/// </summary>
 	protected void JumpToDialogue(string set, int line = -1)
 	{
@@ -139,6 +139,7 @@ public abstract class DialogueProcessorBase : MonoBehaviour
 		if(!newSet)
 		{
 			Debug.Log("Dialogue set " + set + " not found!");
+			return;
 		}
 
 		if(line != -1)
