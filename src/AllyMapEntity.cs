@@ -39,8 +39,8 @@ public class AllyMapEntity : MonoBehaviour {
         // Die at zero or below.
         set {
             health = value;
-            unitFrame.healthbar.maxValue = (float)maxHealth;
-            unitFrame.healthbar.value = (float)health;
+            unitFrame.healthbar.maxValue = maxHealth;
+            unitFrame.healthbar.value = health;
 
             if( health <= 0 ) {
                 Die();
@@ -103,7 +103,7 @@ public class AllyMapEntity : MonoBehaviour {
         currentMapNode = gameController.allyBase;
 
         if( startAtCoordinates ) {
-            GetComponent<RectTransform>().anchoredPosition = (Vector2)startCoordinates;
+            GetComponent<RectTransform>().anchoredPosition = startCoordinates;
         } else {
             PlaceOnNode( currentMapNode );
         }
@@ -163,7 +163,7 @@ public class AllyMapEntity : MonoBehaviour {
     }
 
     public void PlaceOnNode( MapNode node ) {
-        transform.GetComponent<RectTransform>().anchoredPosition = (Vector2)Vector3.zero;
+        transform.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
         transform.position = node.transform.position;
     }
 

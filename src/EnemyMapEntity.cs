@@ -38,8 +38,8 @@ public class EnemyMapEntity : MonoBehaviour, IPointerDownHandler {
         // calls Die at zero or below.
         set {
             health = value;
-            healthbar.maxValue = (float)maxHealth;
-            healthbar.value = (float)health;
+            healthbar.maxValue = maxHealth;
+            healthbar.value = health;
 
             if( health <= 0 ) {
                 Die();
@@ -150,7 +150,7 @@ public class EnemyMapEntity : MonoBehaviour, IPointerDownHandler {
     }
 
     public void PlaceOnNode( MapNode node ) {
-        transform.GetComponent<RectTransform>().anchoredPosition = (Vector2)Vector3.zero;
+        transform.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
         transform.position = node.transform.position;
     }
 

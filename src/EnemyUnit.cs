@@ -65,7 +65,7 @@ public class EnemyUnit : MonoBehaviour {
     public void PlaceOnNode( MapNode node ) {
         // Parenting and then zeroing the anchored position centres the unit on the node.
         transform.SetParent( node.transform );	
-        transform.GetComponent<RectTransform>().anchoredPosition = (Vector2)Vector3.zero;
+        transform.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
     }
 
     public MapNode ChooseNextNode() {
