@@ -269,9 +269,7 @@ public class GameController : MonoBehaviour
         {
             // add attacker to list of attackers
             baseAttackers.Add(enemy);
-            // GetComponent is called on the AudioController itself and returns the same component
-            // type.
-            audioController.GetComponent<AudioController>().SetMusicHigh();
+            audioController.SetMusicHigh();
             baseDangerImage.gameObject.SetActive(true);
         }
         // The warning is shown on every call, including for an attacker already in the list.
@@ -291,7 +289,7 @@ public class GameController : MonoBehaviour
             }
             if(baseAttackers.Count < 1)
             {
-                audioController.GetComponent<AudioController>().SetMusicLow();
+                audioController.SetMusicLow();
                 baseDangerImage.gameObject.SetActive(false);
             }
         }
