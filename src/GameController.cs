@@ -827,10 +827,8 @@ public class GameController : MonoBehaviour
             // Random.Range with ints excludes the upper bound, so strength 10 deals 5 to 9; a
             // strength of 0 or 1 deals 0 damage and, if the other side also deals 0, the loop
             // never ends.
-            int random1 = UnityEngine.Random.Range(enemy.strength / 2, enemy.strength);
-            allyHealth -= random1;
-            int random2 = UnityEngine.Random.Range(ally.strength/2, ally.strength);
-            enemyHealth -= random2;
+            allyHealth -= UnityEngine.Random.Range(enemy.strength / 2, enemy.strength);
+            enemyHealth -= UnityEngine.Random.Range(ally.strength/2, ally.strength);
         }
 
         return new CombatOutcome(allyHealth, enemyHealth);
