@@ -10,10 +10,10 @@ public class DialogueProcessorLD41 : DialogueProcessorBasic {
     public GameController game;
     public BackgroundController bkg;
 
-	public void AdjustScore(int amout)
+	public void AdjustScore(int amount)
 	{
 		// Only logs the amount.
-		UnityEngine.Debug.Log (amout);
+		UnityEngine.Debug.Log (amount);
 	}
 
     public void OpenMap() {
