@@ -5,9 +5,6 @@ using UnityEngine.UI;
 
 public class GraphicRaycasterRaycasterExample : MonoBehaviour
 {
-    public GraphicRaycasterRaycasterExample()
-    {
-    }
     GraphicRaycaster m_Raycaster;
     PointerEventData m_PointerEventData;
     EventSystem m_EventSystem;
