@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System;
-using Directory = System.IO.Directory;
 using UnityEngine;
 using BrabeRa.Dialogue;
 using BrabeRa.SOCollection;
