@@ -14,7 +14,7 @@ public class ImageFader : MonoBehaviour
     /// both drive image.color at once.
     /// </summary>
     private bool isRunning = false;
-    private Color fadeEndColor = new Color(1f, 1f, 1f, 1f);
+    private Color fadeEndColor = Color.white;
 
     void Start()
     {
@@ -45,21 +45,21 @@ public class ImageFader : MonoBehaviour
     /// </summary>
     public void FadeInImage(Sprite sprite)
     {
-        StartCoroutine(FadeImageCoroutine(defaultDuration, new Color(1f, 1f, 1f, 0f), new Color(1f, 1f, 1f, 1f)));
+        StartCoroutine(FadeImageCoroutine(defaultDuration, new Color(1f, 1f, 1f, 0f), Color.white));
 
     }
     public void FadeInImage(Sprite sprite, int duration)
     {
-        StartCoroutine(FadeImageCoroutine(duration, new Color(1f, 1f, 1f, 0f), new Color(1f, 1f, 1f, 1f)));
+        StartCoroutine(FadeImageCoroutine(duration, new Color(1f, 1f, 1f, 0f), Color.white));
     }
     public void FadeOutImage(Sprite sprite)
     {
-        StartCoroutine(FadeImageCoroutine(defaultDuration, new Color(1f, 1f, 1f, 1f), new Color(1f, 1f, 1f, 0f)));
+        StartCoroutine(FadeImageCoroutine(defaultDuration, Color.white, new Color(1f, 1f, 1f, 0f)));
     }
 
     public void FadeOutImage(Sprite sprite, int duration)
     {
-        StartCoroutine(FadeImageCoroutine(duration, new Color(1f, 1f, 1f, 1f), new Color(1f, 1f, 1f, 0f)));
+        StartCoroutine(FadeImageCoroutine(duration, Color.white, new Color(1f, 1f, 1f, 0f)));
     }
 
     public void FadeImage(Sprite sprite, int duration, Color startColor, Color endColor)
@@ -105,13 +105,13 @@ public class ImageFader : MonoBehaviour
             // t is the fraction of duration elapsed, so at 0.25 s of a 1 s fade the image is at
             // alpha 0.75.
             float t = Mathf.InverseLerp(startTime, endTime, Time.time);
-            image.color = Color.Lerp(new Color(1f, 1f, 1f, 1f), new Color(1f, 1f, 1f, 0f), t);
+            image.color = Color.Lerp(Color.white, new Color(1f, 1f, 1f, 0f), t);
             yield return null;
         }
 
         // replace the image so it's default and ready for the next fade
         image.sprite = sprite;
-        image.color = new Color(1f, 1f, 1f, 1f);
+        image.color = Color.white;
 
         // destroy the backer
         Destroy(backImage.gameObject);
