@@ -69,7 +69,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G1_StartShowsFullBasesTheLowMusicAndTheIntro()
+		public void StartShowsFullBasesTheLowMusicAndTheIntro()
 		{
 			Assert.Equal(("500 / 500", "500 / 500"), (Text("CitadelHealthText"), Text("SpaceportHealthText")));
 			Assert.Equal((500f, 500f), (Game.citadelHealthBar.value, Game.spaceportHealthBar.value));
@@ -79,7 +79,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G2_LinesShowSpeakerAndTextFireCharacterEventsAndTheBoxHidesAtTheEnd()
+		public void LinesShowSpeakerAndTextFireCharacterEventsAndTheBoxHidesAtTheEnd()
 		{
 			Image commander = Find("CommanderPortrait").GetComponent<Image>();
 			Assert.Equal("Commander Hale", Text("SpeakerName"));
@@ -99,7 +99,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G3_RepliesBecomeButtonsAndTheChosenOneRunsItsActions()
+		public void RepliesBecomeButtonsAndTheChosenOneRunsItsActions()
 		{
 			Next();
 			Next();
@@ -113,7 +113,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G4_DialogueCommandsRunThroughTheInterpreter()
+		public void DialogueCommandsRunThroughTheInterpreter()
 		{
 			CharacterID scout = Processor.characterCollection.GetObject("scout");
 			Next();
@@ -144,7 +144,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G5_GameCommandsDriveTheMapThePauseTheBackgroundAndTheScore()
+		public void GameCommandsDriveTheMapThePauseTheBackgroundAndTheScore()
 		{
 			CanvasGroup map = Find("Map").GetComponent<CanvasGroup>();
 			Assert.Equal(0, map.alpha);
@@ -162,7 +162,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G6_TrainingSpawnsAUnitAfterTheCooldown()
+		public void TrainingSpawnsAUnitAfterTheCooldown()
 		{
 			FinishIntro();
 			UnityEngine.Object.Destroy(Find("Swarm(Clone)"));
@@ -191,7 +191,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G7_ClickingAUnitOrItsFrameSelectsIt()
+		public void ClickingAUnitOrItsFrameSelectsIt()
 		{
 			Game.SpawnEnemy();
 			AllyMapEntity gunner = Gunner();
@@ -208,7 +208,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G8_TheSelectedUnitMovesWhereThePlayerClicks()
+		public void TheSelectedUnitMovesWhereThePlayerClicks()
 		{
 			Click(Find("Citadel"));
 			Assert.Equal("You must select a unit to move", Game.errorMessage.text);
@@ -234,7 +234,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G9_ASwarmWalksToTheCitadelAndAttacksIt()
+		public void ASwarmWalksToTheCitadelAndAttacksIt()
 		{
 			FinishIntro();
 			Find("EnemyUnit").SetActive(false);
@@ -255,7 +255,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G10_AlliesAndSwarmsFightWhenTheyTouch()
+		public void AlliesAndSwarmsFightWhenTheyTouch()
 		{
 			FinishIntro();
 			Find("EnemyUnit").SetActive(false);
@@ -285,7 +285,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G11_AnAllyAtTheSpaceportAttacksIt()
+		public void AnAllyAtTheSpaceportAttacksIt()
 		{
 			AllyMapEntity gunner = Gunner();
 			gunner.MoveToSelectedDestination(Game.enemyBase.GetComponent<RectTransform>().anchoredPosition);
@@ -300,7 +300,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G12_TheAssaultFlagSpawnsTwoCutsceneGunnersThenTheObjective()
+		public void TheAssaultFlagSpawnsTwoCutsceneGunnersThenTheObjective()
 		{
 			Processor.flagCollection.SetFlag("assault", true);
 			Host.Run(1.1f);
@@ -312,7 +312,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G13_MusicLayersFadeInAndOut()
+		public void MusicLayersFadeInAndOut()
 		{
 			AudioController audio = Game.audioController;
 			audio.SetMusicMed();
@@ -331,7 +331,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G14_PauseStopsMovementAndAttacks()
+		public void PauseStopsMovementAndAttacks()
 		{
 			Game.SpawnEnemy();
 			Host.Run(1);
@@ -354,7 +354,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G15_KeyTReloadsTheSceneAndDontDestroyObjectsOutliveIt()
+		public void KeyTReloadsTheSceneAndDontDestroyObjectsOutliveIt()
 		{
 			GameController before = Game;
 			AudioController audio = before.audioController;
@@ -368,7 +368,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G16_ALeftClickLogsTheGraphicsUnderThePointerTopmostFirst()
+		public void ALeftClickLogsTheGraphicsUnderThePointerTopmostFirst()
 		{
 			GameObject citadel = Find("Citadel");
 			Assert.Contains("Hit Citadel\nHit Map\nHit Background\n", Logged(() => Click(citadel)));
@@ -376,7 +376,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void G17_TheNodeBoundSwarmSitsOnANodeWalksOnAndAttacks()
+		public void TheNodeBoundSwarmSitsOnANodeWalksOnAndAttacks()
 		{
 			EnemyUnit unit = Find("EnemyUnit").GetComponent<EnemyUnit>();
 			Assert.Equal(Find("NorthPass").transform, unit.transform.parent);

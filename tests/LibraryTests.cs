@@ -87,7 +87,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L1_TheExampleTreeRunsTwiceToSuccess()
+		public void TheExampleTreeRunsTwiceToSuccess()
 		{
 			string log = RunExampleTree();
 			Assert.Equal(Success, ExampleTree.root.status);
@@ -147,7 +147,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L2_UtilityNodesWaitSetTestRaiseAndMeasure()
+		public void UtilityNodesWaitSetTestRaiseAndMeasure()
 		{
 			RunExampleTree();
 			Assert.True(ExampleTree.flag.Value);
@@ -170,7 +170,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L3_TheStateMachineRunsItsStatesUntilTheStackIsEmpty()
+		public void TheStateMachineRunsItsStatesUntilTheStackIsEmpty()
 		{
 			Host.AddScene(ExampleTree.Name, ExampleTree.Build);
 			Host.LoadScene(ExampleTree.Name);
@@ -211,7 +211,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L4_EventsReachEnabledListenersAndFlagsAnswerTrueOrFalse()
+		public void EventsReachEnabledListenersAndFlagsAnswerTrueOrFalse()
 		{
 			GameEvent ping = ScriptableObject.CreateInstance<GameEvent>();
 			int answered = 0;
@@ -240,7 +240,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L5_CollectionsFindByNameAndTheScriptReaderBuildsItsSets()
+		public void CollectionsFindByNameAndTheScriptReaderBuildsItsSets()
 		{
 			CharacterCollection characters = ScriptableObject.CreateInstance<CharacterCollection>();
 			CharacterID ann = ScriptableObject.CreateInstance<CharacterID>(), bob = ScriptableObject.CreateInstance<CharacterID>();
@@ -266,7 +266,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L6_InterpreterConvertsArgumentsFillsDefaultsAndStopsAtAnUnknownCommand()
+		public void InterpreterConvertsArgumentsFillsDefaultsAndStopsAtAnUnknownCommand()
 		{
 			Calls calls = new Calls();
 			Interpreter.Run(calls, " add[3] add[ 4 | 1.5 | yes | extra ]add");
@@ -292,7 +292,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L7_CharactersEmoteAnimateAndSpawn()
+		public void CharactersEmoteAnimateAndSpawn()
 		{
 			CharacterID character = ScriptableObject.CreateInstance<CharacterID>();
 			Sprite[] portraits = Enumerable.Range(0, 4).Select(_ => new Sprite()).ToArray();
