@@ -41,7 +41,7 @@ namespace Tests
 		static void Click(GameObject target, bool right = false, Vector2? at = null)
 		{
 			Vector3 p = target.transform.position;
-			Host.Click(target, right ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left, at ?? new Vector2(960 + p.x, 540 + p.y));
+			Host.Click(target, right ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left, at ?? new Vector2(Screen.width / 2 + p.x, Screen.height / 2 + p.y));
 		}
 
 		static void Next()
